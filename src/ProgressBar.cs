@@ -1,0 +1,6 @@
+using System;
+
+[Serializable]
+class ProgressBar {
+    public float min, max;
+}
