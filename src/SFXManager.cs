@@ -26,7 +26,7 @@ public class SFXManager : SingletonBehaviour<SFXManager> {
 
     #region functions
     #region object functions
-    protected override void OnInitialize() { }
+    protected override void OnInitialize() { CustomAwake(); }
     protected override void OnEnabling() { }
     protected override void OnDestroying() { }
 

@@ -1,0 +1,5 @@
+public enum ButtonAction
+{
+    OPEN_CHAT,
+    CLOSE_CHAT
+}

@@ -1,0 +1,8 @@
+public enum EscapeRoomState
+{
+    PLAYING,
+    PAUSED,
+    CLEARED,
+    COMPLETED,
+    FAILED
+}

@@ -1,0 +1,9 @@
+public class EscapeRoomStateMessage : DortezaMessageBase
+{
+	public EscapeRoomState escapeRoomState;
+
+	public override short GetMessageID()
+	{
+		return (short)DortezaMessageID.EscapeRoomStateMessage;
+	}
+}

@@ -1,0 +1,5 @@
+public enum GameRole
+{
+	CONTROLLER,
+	CLIENT
+}

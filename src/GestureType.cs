@@ -1,0 +1,10 @@
+public enum GestureType
+{
+    TOUCH,
+    TAP,
+    HOLD,
+    DRAG,
+    SWIPE,
+    PINCH,
+    SHAKE
+}

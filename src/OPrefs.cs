@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// The project's access to PlayerPrefs.
+/// </summary>
+public static class OPrefs {
+    public static bool HasKey(string key) {
+        return PlayerPrefs.HasKey(key);
+    }
+
+    public static string GetString(string key) {
+        return PlayerPrefs.GetString(key);
+    }
+
+    public static void SetString(string key, string value) {
+        PlayerPrefs.SetString(key, value);
+    }
+}

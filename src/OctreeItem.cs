@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface OctreeItem {
+    float GetSize();
+    Vector3 GetPosition();
+}

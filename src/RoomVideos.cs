@@ -1,0 +1,5 @@
+public enum RoomVideos
+{
+	INTRO,
+	OUTRO
+}

@@ -1,0 +1,56 @@
+// Stand-in for UnityEngine's Network (isClient) and the networking pump: background socket threads post
+// to a queue that runs on the main thread when the host raises Host.EarlyUpdate; Host.OnReset closes all.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Threading;
+using UnityEngine.Networking;
+
+namespace UnityEngine
+{
+	public class Network
+	{
+		public static bool isClient => NetworkClient.all.Exists(c => c.isConnected);
+	}
+}
+
+namespace UnityEngine.Networking
+{
+	static class NetLoop
+	{
+		internal static int gen; // bumped on reset; discovery posts check it
+		static readonly ConcurrentQueue<Action> queue = new ConcurrentQueue<Action>();
+		static readonly HashSet<IDisposable> open = new HashSet<IDisposable>();
+
+		static NetLoop() { Host.EarlyUpdate += Pump; Host.OnReset += Reset; }
+		internal static void Init() { }
+		internal static void Post(Action a) => queue.Enqueue(a);
+		internal static void Run(Action a) => new Thread(() => { try { a(); } catch { } }) { IsBackground = true }.Start();
+		internal static void Track(IDisposable d) => open.Add(d);
+		internal static void Close(IDisposable d)
+		{
+			if (d == null) return;
+			open.Remove(d);
+			d.Dispose();
+		}
+
+		// Runs what was queued before this frame; what handlers queue now waits for the next frame.
+		static void Pump()
+		{
+			for (int n = queue.Count; n-- > 0 && queue.TryDequeue(out var a);)
+				try { a(); } catch (Exception e) { Debug.LogError(e); }
+			NetworkServer.Poll();
+		}
+
+		static void Reset()
+		{
+			gen++;
+			NetworkServer.Clear();
+			foreach (var c in NetworkClient.all.ToArray()) c.Disconnect();
+			foreach (var d in open) d.Dispose();
+			open.Clear();
+			queue.Clear();
+			NetworkManager.singleton = null;
+		}
+	}
+}

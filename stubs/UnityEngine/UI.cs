@@ -1,0 +1,42 @@
+// Stand-in for Unity's UI (UnityEngine.UI, UnityEngine.EventSystems): graphics that hold their values
+// and draw nothing, an InputField holding its text, and an EventSystem whose selected object the host sets
+// (EventSystem.current.SetSelectedGameObject).
+namespace UnityEngine.EventSystems {
+    public abstract class UIBehaviour : MonoBehaviour { }
+
+    public class EventSystem : UIBehaviour {
+        public static EventSystem current { get; set; }
+        public GameObject currentSelectedGameObject { get; private set; }
+        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+        void OnEnable() => current = this;
+        void OnDisable() { if (current == this) current = null; }
+    }
+}
+
+namespace UnityEngine.UI {
+    using UnityEngine.EventSystems;
+
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : UIBehaviour {
+        Color c = Color.white;
+        public virtual Color color { get => c; set => c = value; }
+    }
+    public abstract class MaskableGraphic : Graphic { }
+    public class Image : MaskableGraphic {
+        public Sprite sprite { get; set; }
+        public float fillAmount { get; set; } = 1;
+    }
+    public class RawImage : MaskableGraphic {
+        public Texture texture { get; set; }
+    }
+    public class Text : MaskableGraphic {
+        string t = "";
+        public virtual string text { get => t; set => t = value; }
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class Selectable : UIBehaviour { }
+    public class InputField : Selectable {
+        public string text { get; set; } = "";
+    }
+}
