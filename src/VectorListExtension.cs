@@ -28,7 +28,7 @@ public static class VectorListExtension
             }
         }
         
-        if( VectorExtension.sqrDistance( result.last(), points.last() ) > mergeDistanceSqr )
+        if( result.Count <= 1 || VectorExtension.sqrDistance( result.last(), points.last() ) > mergeDistanceSqr )
         {
             result.Add( points.last() );
         }
