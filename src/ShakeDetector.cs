@@ -20,6 +20,7 @@ public class ShakeDetector : ITouchDetector
     public GestureResult Setup( List<FingerMetrics> metrics )
     {
         angleChanges.Clear();
+        directionChanges        = 0;
         result                  = new GestureResult( GestureType.SHAKE, metrics );
         return result;
     }
