@@ -21,6 +21,9 @@ public class RoomVideoPlayer : SingletonBehaviour<RoomVideoPlayer>
 	public VideoClip outroVideo;
 	public string outroVideoAsset;
 
+	[Header("Server event")]
+	public UnityEngine.Events.UnityEvent onVideoStopped;
+
 	private bool playing;
 
 	protected override void OnDestroying()
@@ -37,6 +40,7 @@ public class RoomVideoPlayer : SingletonBehaviour<RoomVideoPlayer>
 	/// </summary>
 	protected override void OnInitialize()
 	{
+		NetworkServer.RegisterHandler((short) CustomMessageTypes.ROOM_PLAYER_VIDEO_STOPPED, OnVideoStopped);
 		CustomNetworkManager.Instance.OnClientConnection.AddListener((int connectionId) =>
 		{
 			RegisterClientMessages();
@@ -56,6 +60,21 @@ public class RoomVideoPlayer : SingletonBehaviour<RoomVideoPlayer>
 	public void RemoveVideos()
 	{
 
+	}
+
+	public void SendPlayVideoMessage(RoomVideos video)
+	{
+		NetworkServer.SendToAll((short) CustomMessageTypes.SET_ROOM_PLAYER_VIDEO, new RoomVideoPlayMessage() { play = true, video = video });
+	}
+
+	public void SendStopVideoMessage()
+	{
+		NetworkServer.SendToAll((short) CustomMessageTypes.SET_ROOM_PLAYER_VIDEO, new RoomVideoPlayMessage() { play = false });
+	}
+
+	void OnVideoStopped(NetworkMessage netMsg)
+	{
+		onVideoStopped.Invoke();
 	}
 
 	void RegisterClientMessages()
