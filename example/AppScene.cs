@@ -71,6 +71,7 @@ public static class AppScene {
         rvp.outroVideo = VideoClip.Create("outro", 15);
         rvp.introVideoAsset = "intro.mp4";
         rvp.outroVideoAsset = "outro.mp4";
+        rvp.onVideoStopped.AddListener(() => Debug.Log("Room video stopped"));    // the server event: a device's video ended
 
         // EasyAR: the AR camera device the scan button starts and stops; the tracked world
         var ar = Obj("EasyAR", ui: false);
@@ -93,6 +94,7 @@ public static class AppScene {
         foreach (var c in constraints) c.UpdateConstrainDistances(model.transform, constraints);
         var avg = Obj("TrackedModel", world, ui: false).AddComponent<AveragedPositioning>();
         avg.transforms = anchors;
+        avg.transform.position = (anchors[0].position + anchors[1].position + anchors[2].position) / 3; // its tracked pose, as captured in the editor
         avg.UpdateVectors();
 
         // UI

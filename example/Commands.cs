@@ -87,6 +87,11 @@ public class Commands {
             if (t.IsEnum) return Enum.Parse(t, s, true);
             if (t == typeof(GameObject)) return Find(s);
             if (typeof(Component).IsAssignableFrom(t)) return Find(s).GetComponent(t) ?? throw Bad(s + " has no " + t.Name);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) {     // a list: its items, comma- or space-separated
+                var l = (System.Collections.IList)Activator.CreateInstance(t);
+                foreach (var x in s.Split(',', ' ').Where(x => x != "")) l.Add(Convert(x, t.GetGenericArguments()[0]));
+                return l;
+            }
             if (t == typeof(Vector3) || t == typeof(Vector2)) {
                 var f = s.Split(',', ' ').Where(x => x != "").Select(Num).Concat(new float[3]).ToArray();
                 return t == typeof(Vector3) ? (object)new Vector3(f[0], f[1], f[2]) : new Vector2(f[0], f[1]);
@@ -137,14 +142,17 @@ public class Commands {
         return true;
     }
 
-    // Pressed (down + held) for one frame, released the next.
+    // Pressed (down + held) for one frame, then released one a frame, the last first, as a chord is
+    // (key F1 D: D goes up while F1 is held).
     bool Key(List<KeyCode> keys) {
         var f = new FrameInput();
         f.keysDown.UnionWith(keys); f.keysHeld.UnionWith(keys);
         Step(f);
-        f = new FrameInput();
-        f.keysUp.UnionWith(keys);
-        Step(f);
+        for (int i = keys.Count - 1; i >= 0; i--) {
+            f = new FrameInput();
+            f.keysUp.Add(keys[i]); f.keysHeld.UnionWith(keys.Take(i));
+            Step(f);
+        }
         return true;
     }
 

@@ -25,8 +25,12 @@ public class AlphaPopper2 : MonoBehaviour
         fading = true;
     }
 
+    /// <summary>
+    /// Starts from full alpha, so a flash (PartyManager.FlashUI) shows each time it is sent.
+    /// </summary>
     public void Unpop()
     {
+        graphic.color = graphic.color.seta(1);
         targetAlpha = 0;
         fading = true;
     }
