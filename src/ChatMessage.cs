@@ -27,7 +27,6 @@ public class ChatMessage
 	public SenderType Sender { get { return sender; } }
 	public string Message { get { return message; } }
 	public string Uuid { get { return uuid; } }
-	public bool ShowOnScreen { get { return showOnScreen; } }
 
 	public ChatMessage(SenderType sender, string message, bool showOnScreen = false)
 	{

@@ -70,7 +70,7 @@ namespace UnityEngine {
 
 namespace UnityEngine.Analytics {
     public enum Gender { Male, Female, Unknown }
-    public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled, TooManyItems, SizeLimitReached, TooManyRequests, InvalidData, UnsupportedPlatform }
+    public enum AnalyticsResult { Ok, NotInitialized, TooManyRequests, InvalidData }
 
     public static class Analytics {
         public class SentEvent {

@@ -12,28 +12,24 @@ namespace UnityEngine.Events {
     public abstract class UnityEventBase {
         internal List<Delegate> calls = new List<Delegate>();
         protected void Add(Delegate call) => calls.Add(call);
-        protected void Remove(Delegate call) => calls.RemoveAll(d => d.Equals(call));
         protected Delegate[] Calls => calls.ToArray();
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() { foreach (UnityAction a in Calls) a(); }
     }
 
     [Serializable]
     public abstract class UnityEvent<T0> : UnityEventBase {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Calls) a(arg0); }
     }
 
     [Serializable]
     public abstract class UnityEvent<T0, T1> : UnityEventBase {
         public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
         public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in Calls) a(arg0, arg1); }
     }
 }

@@ -255,7 +255,7 @@ namespace UnityEngine {
         }
 
         // Instantiate: copies the hierarchy and its components' serialized fields; references into the copied hierarchy are remapped.
-        internal static Object Clone(Object original, Transform parent, bool hasParent) {
+        internal static Object Clone(Object original, Transform parent) {
             var src = original is GameObject sg ? sg : ((Component)original).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject root;
@@ -264,8 +264,7 @@ namespace UnityEngine {
                 root = CloneTree(src, map);
                 root.name = src.name + "(Clone)";
                 foreach (var kv in map.ToList()) if (kv.Key is Component && !(kv.Key is Transform)) CopyFields(kv.Key, kv.Value, map, 0);
-                if (hasParent) root.transform.SetParent(parent, false);
-                else { root.transform.lp = src.transform.position; root.transform.lr = src.transform.rotation; }
+                root.transform.SetParent(parent, false);
             } finally { quiet--; }
             SyncTree(root);
             return (Object)map[original];

@@ -14,14 +14,13 @@ namespace UnityEngine {
         public Vector3 WorldToScreenPoint(Vector3 position) { var c = transform.position; return new Vector3(position.x - c.x + Screen.width / 2f, position.y - c.y + Screen.height / 2f, position.z - c.z); }
     }
 
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum FilterMode { Bilinear, Trilinear }
     public class Texture : Object {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
     public sealed class Texture2D : Texture {
-        internal byte[] rgba;
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
     public static class ImageConversion {
@@ -29,7 +28,7 @@ namespace UnityEngine {
         public static bool LoadImage(this Texture2D tex, byte[] data) {
             try {
                 var img = ImageResult.FromMemory(data, ColorComponents.RedGreenBlueAlpha);
-                tex.width = img.Width; tex.height = img.Height; tex.rgba = img.Data;
+                tex.width = img.Width; tex.height = img.Height;
                 return true;
             } catch (Exception) { return false; }
         }
@@ -43,15 +42,11 @@ namespace UnityEngine {
 
     public sealed class Sprite : Object {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
     }
 
-    public class Renderer : Component { }
-    public sealed class SpriteRenderer : Renderer {
+    public sealed class SpriteRenderer : Component {
         public Color color { get; set; } = Color.white;
-        public Sprite sprite { get; set; }
     }
 
     // Silent clips; the host makes them with a length: AudioClip.Create("name", seconds).
@@ -60,8 +55,7 @@ namespace UnityEngine {
         public float length { get; private set; }
         public static AudioClip Create(string name, float length) => new AudioClip { name = name, length = length };
     }
-    public class AudioBehaviour : Behaviour { }
-    public sealed class AudioSource : AudioBehaviour {
+    public sealed class AudioSource : Behaviour {
         bool playing;
         float basePos, baseAt, p = 1;
         float Pos => playing ? basePos + (Time.time - baseAt) * p : basePos;

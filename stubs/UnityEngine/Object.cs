@@ -16,10 +16,8 @@ namespace UnityEngine {
         public static bool operator !=(Object x, Object y) => !(x == y);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && dead;
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
-        public override string ToString() => name + " (" + GetType().Name + ")";
         public static void Destroy(Object obj) => Engine.Destroy(obj);
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, true);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent);
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         // Active scene objects only, in creation order.
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.Scene().SelectMany(g => g.comps.Cast<Object>().Prepend(g)).OfType<T>().ToArray();
@@ -49,10 +47,8 @@ namespace UnityEngine {
         public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
         public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.Send(new[] { this }, methodName, value, options, "SendMessage");
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.Send(Engine.Tree(this), methodName, parameter, options, "BroadcastMessage");
         public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-        public static GameObject Find(string name) => Engine.Scene().FirstOrDefault(g => g.name == name);
 
         // Swaps the plain Transform for a RectTransform, keeping pose, parent and children (Unity does this for UI objects).
         internal void ToRect() {
@@ -78,13 +74,11 @@ namespace UnityEngine {
         public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
-        public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
     }
 
     public class Behaviour : Component {
         internal bool enabledSelf = true;
         public bool enabled { get => enabledSelf; set { if (enabledSelf == value) return; enabledSelf = value; Engine.Sync(this); } }
-        public bool isActiveAndEnabled => on;
     }
 
     public class MonoBehaviour : Behaviour {
@@ -95,8 +89,7 @@ namespace UnityEngine {
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
-    public class YieldInstruction { }
-    public sealed class Coroutine : YieldInstruction {
+    public sealed class Coroutine {
         internal MonoBehaviour owner;
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>(); // nested IEnumerators run inside this one
         internal object wait;
@@ -104,19 +97,19 @@ namespace UnityEngine {
         internal int frame;
         internal bool done;
     }
-    public sealed class WaitForSeconds : YieldInstruction {
+    public sealed class WaitForSeconds {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public abstract class PropertyAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
-    public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
+    public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
+    public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
     public sealed class SerializeField : Attribute { }
     public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = true)]

@@ -21,11 +21,8 @@ namespace UnityEngine {
     }
 
     public enum KeyCode {
-        None, Backspace, Tab, Return, Escape, Space, Delete, UpArrow, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12, F13, F14, F15,
-        LeftShift, RightShift, LeftControl, RightControl, LeftAlt, RightAlt
+        Escape, Home, End, PageUp, PageDown, D, P,
+        F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12, F13, F14, F15 // F1..F15 in a row: src loops over them
     }
 
     // What Host.SetInput gave for the current frame.
@@ -67,7 +64,7 @@ namespace UnityEngine {
 
     public class Cursor { public static bool visible { get; set; } = true; }
 
-    public enum BatteryStatus { Unknown, Charging, Discharging, NotCharging, Full }
+    public enum BatteryStatus { Unknown, Charging, Full }
     // A desktop has no battery: -1 and Unknown until the host calls Host.SetBattery.
     public sealed class SystemInfo {
         public static BatteryStatus batteryStatus { get; internal set; } = BatteryStatus.Unknown;
@@ -91,8 +88,7 @@ namespace UnityEngine {
     }
 
     public class AndroidJavaObject {
-        public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
     }
-    public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
+    public class AndroidJavaClass : AndroidJavaObject { }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine {
         internal Quaternion lr = Quaternion.identity;
 
         public Vector3 localPosition { get => lp; set => lp = value; }
-        public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
         public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
         public Vector3 position { get => p is null ? lp : p.TransformPoint(lp); set => lp = p is null ? value : p.InverseTransformPoint(value); }
@@ -25,7 +24,6 @@ namespace UnityEngine {
         public int childCount => kids.Count;
         public Transform GetChild(int index) => kids[index];
         public IEnumerator GetEnumerator() => kids.ToList().GetEnumerator();
-        public void SetParent(Transform parent) => SetParent(parent, true);
         public void SetParent(Transform parent, bool worldPositionStays) {
             if (ReferenceEquals(parent, p)) return;
             Vector3 wp = position, ws = lossyScale;

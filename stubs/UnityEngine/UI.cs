@@ -2,9 +2,7 @@
 // and draw nothing, an InputField holding its text, and an EventSystem whose selected object the host sets
 // (EventSystem.current.SetSelectedGameObject).
 namespace UnityEngine.EventSystems {
-    public abstract class UIBehaviour : MonoBehaviour { }
-
-    public class EventSystem : UIBehaviour {
+    public class EventSystem : MonoBehaviour {
         public static EventSystem current { get; set; }
         public GameObject currentSelectedGameObject { get; private set; }
         public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
@@ -14,29 +12,25 @@ namespace UnityEngine.EventSystems {
 }
 
 namespace UnityEngine.UI {
-    using UnityEngine.EventSystems;
-
     [RequireComponent(typeof(RectTransform))]
-    public abstract class Graphic : UIBehaviour {
+    public abstract class Graphic : MonoBehaviour {
         Color c = Color.white;
         public virtual Color color { get => c; set => c = value; }
     }
-    public abstract class MaskableGraphic : Graphic { }
-    public class Image : MaskableGraphic {
+    public class Image : Graphic {
         public Sprite sprite { get; set; }
         public float fillAmount { get; set; } = 1;
     }
-    public class RawImage : MaskableGraphic {
+    public class RawImage : Graphic {
         public Texture texture { get; set; }
     }
-    public class Text : MaskableGraphic {
+    public class Text : Graphic {
         string t = "";
         public virtual string text { get => t; set => t = value; }
     }
 
     [RequireComponent(typeof(RectTransform))]
-    public class Selectable : UIBehaviour { }
-    public class InputField : Selectable {
+    public class InputField : MonoBehaviour {
         public string text { get; set; } = "";
     }
 }

@@ -57,7 +57,7 @@ namespace UnityEngine.Networking
 			{
 				if (conn.peer == null) SyncVars.Apply(payload);
 			}
-			else if (handlers.TryGetValue(type, out var h)) h(new NetworkMessage { conn = conn, msgType = type, payload = payload });
+			else if (handlers.TryGetValue(type, out var h)) h(new NetworkMessage { conn = conn, payload = payload });
 			else Debug.LogError("Unknown message ID " + type);
 		}
 

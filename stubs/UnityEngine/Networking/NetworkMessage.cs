@@ -23,7 +23,6 @@ namespace UnityEngine.Networking
 	public class NetworkMessage
 	{
 		public NetworkConnection conn;
-		public short msgType;
 		internal string payload;
 
 		public TMsg ReadMessage<TMsg>() where TMsg : MessageBase, new()

@@ -91,7 +91,7 @@ namespace UnityEngine.Networking
 
 		internal static void Dispatch(NetworkConnection c, short type, string payload)
 		{
-			if (handlers.TryGetValue(type, out var h)) h(new NetworkMessage { conn = c, msgType = type, payload = payload });
+			if (handlers.TryGetValue(type, out var h)) h(new NetworkMessage { conn = c, payload = payload });
 			else Debug.LogError("Unknown message ID " + type + " connId:" + c.connectionId);
 		}
 
