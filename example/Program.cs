@@ -30,13 +30,20 @@ public static class Program {
             int ms = (int)((due - clock.Elapsed.TotalSeconds) * 1000);
             if (ms > 0) Thread.Sleep(ms);
         });
+        // The scene's first frames start it (the host, its own client's first messages) before any command.
+        commands.Step();
+        commands.Step();
         while (!Host.QuitRequested) {
             if (Host.BreakRequested) {
                 Console.WriteLine("Paused (Debug.Break) until the next command");
                 if (!lines.TryTake(out var next, Timeout.Infinite)) break;
                 Host.BreakRequested = false;
                 commands.Run(next);
-            } else if (lines.TryTake(out var line)) commands.Run(line);
+            } else if (lines.TryTake(out var line)) {
+                // One command a frame at the most, as a user's clicks and keys come.
+                commands.Run(line);
+                commands.Step();
+            }
             else if (lines.IsCompleted) break;
             else commands.Step();
         }
