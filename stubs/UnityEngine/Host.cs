@@ -59,9 +59,9 @@ namespace UnityEngine {
 
         public static void SetBattery(float level, BatteryStatus status) { SystemInfo.batteryLevel = level; SystemInfo.batteryStatus = status; }
 
-        // Destroys every object at once (no messages) and resets the stand-in's statics.
+        // Unloads the scene as Unity does (OnDisable/OnDestroy run, so the project's statics clear), then
+        // resets the stand-in's statics.
         public static void Reset() {
-            // Unloads the scene as Unity does: OnDisable/OnDestroy run, so the project's statics clear.
             foreach (var g in Engine.objects.Where(g => g.transform.p == null).ToList()) Engine.Kill(g);
             foreach (var g in Engine.objects) { g.dead = true; foreach (var c in g.comps) c.dead = true; }
             Engine.objects.Clear(); Engine.doomed.Clear(); Engine.invokes.Clear(); Engine.coroutines.Clear();
