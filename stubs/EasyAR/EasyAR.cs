@@ -13,8 +13,7 @@ namespace EasyAR {
     }
 
     public class ARBuilder {
-        static ARBuilder instance;
-        static ARBuilder() { Host.OnReset += () => instance = null; }
+        internal static ARBuilder instance; // Host.Reset drops it
         public static ARBuilder Instance => instance ?? (instance = new ARBuilder());
         public List<CameraDeviceBaseBehaviour> CameraDeviceBehaviours = new List<CameraDeviceBaseBehaviour>();
     }

@@ -23,6 +23,7 @@ namespace UnityEngine {
         public static string ToJson(object obj) => JsonConvert.SerializeObject(obj, settings);
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
         public static object FromJson(string json, Type type) => JsonConvert.DeserializeObject(json, type, settings);
+        internal static void Overwrite(string json, object o) => JsonConvert.PopulateObject(json, o, settings);
 
         class FieldResolver : DefaultContractResolver {
             protected override List<MemberInfo> GetSerializableMembers(Type t) {
@@ -104,7 +105,7 @@ namespace UnityEngine.Analytics {
 namespace UnityEngine.SceneManagement {
     public struct Scene {
         // Every root object of the scene, active or not, in creation order.
-        public GameObject[] GetRootGameObjects() => Engine.objects.Where(g => !g.asset && !g.dead && g.transform.parent is null).ToArray();
+        public GameObject[] GetRootGameObjects() => Engine.InScene().Where(g => g.transform.parent is null).ToArray();
     }
     public class SceneManager {
         public static Scene GetActiveScene() => new Scene();

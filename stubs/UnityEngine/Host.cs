@@ -19,12 +19,11 @@ namespace UnityEngine {
     }
 
     public static class Host {
-        public static event Action OnReset, EarlyUpdate;
         public static bool QuitRequested, BreakRequested;
         public static List<string> Logs = new List<string>();
         static FrameInput next;
 
-        public static IEnumerable<GameObject> AllObjects => Engine.objects.Where(g => !g.asset && !g.dead).ToList();
+        public static IEnumerable<GameObject> AllObjects => Engine.InScene().ToList();
 
         // Objects made in build get no messages until it returns; then every active object gets Awake and OnEnable.
         public static void LoadScene(Action build) {
@@ -49,7 +48,7 @@ namespace UnityEngine {
             Time.realtimeSinceStartup += deltaTime;
             Input.cur = next ?? new FrameInput { mousePosition = Input.mousePosition };
             next = null;
-            EarlyUpdate?.Invoke();
+            Networking.NetLoop.Pump();
             Engine.RunFrame();
         }
 
@@ -74,7 +73,7 @@ namespace UnityEngine {
             EventSystem.current = null; Gizmos.color = Color.white;
             Analytics.Analytics.Reset(); PlayerPrefs.data = null;
             lock (Logs) Logs.Clear();
-            OnReset?.Invoke();
+            Networking.NetLoop.Reset(); EasyAR.ARBuilder.instance = null;
         }
 
         internal static void Write(string line) { lock (Logs) Logs.Add(line); Console.WriteLine(line); }
@@ -91,13 +90,12 @@ namespace UnityEngine {
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static readonly HashSet<Type> bases = new HashSet<Type> { typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour) };
 
-        internal static IEnumerable<GameObject> Scene() => objects.Where(g => !g.asset && !g.dead && g.activeInHierarchy).ToList();
+        // Scene objects (not prefabs); a destroyed object has already left objects.
+        internal static IEnumerable<GameObject> InScene() => objects.Where(g => !g.asset);
+        internal static IEnumerable<GameObject> Scene() => InScene().Where(g => g.activeInHierarchy).ToList();
         internal static List<Component> Live() => Scene().SelectMany(g => g.comps).ToList();
-        // g and its descendants, active ones only.
-        internal static IEnumerable<GameObject> Tree(GameObject g) {
-            if (!g.activeInHierarchy) return Enumerable.Empty<GameObject>();
-            return new[] { g }.Concat(g.transform.kids.ToList().SelectMany(k => Tree(k.gameObject)));
-        }
+        // g and its descendants, parents first.
+        internal static IEnumerable<GameObject> Tree(GameObject g) => g.transform.kids.SelectMany(k => Tree(k.gameObject)).Prepend(g);
 
         // The message method: most derived declaration of that name, public or not, preferring argc parameters.
         static MethodInfo Find(Type t, string name, int argc) {
@@ -135,13 +133,10 @@ namespace UnityEngine {
                 return;
             }
             if (!c.awake) { c.awake = true; Call(c, "Awake"); }
-            bool want = !c.dead && c.go.activeInHierarchy && (!(c is Behaviour b) || b.enabledSelf);
+            bool want = !(c is Behaviour b) || b.enabledSelf;
             if (want != c.on) { c.on = want; Call(c, want ? "OnEnable" : "OnDisable"); }
         }
-        internal static void SyncTree(GameObject g) {
-            foreach (var c in g.comps.ToList()) Sync(c);
-            foreach (var k in g.transform.kids.ToList()) SyncTree(k.gameObject);
-        }
+        internal static void SyncTree(GameObject g) { foreach (var c in Tree(g).SelectMany(x => x.comps).ToList()) Sync(c); }
 
         internal static void RunFrame() {
             for (bool again = true; again;) {
@@ -222,7 +217,7 @@ namespace UnityEngine {
         internal static Component Add(GameObject g, Type t) {
             if (typeof(Transform).IsAssignableFrom(t)) { if (t == typeof(RectTransform) && !(g.transform is RectTransform)) g.ToRect(); return g.transform; }
             foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var rt in r.types) if (rt != null && g.GetComponent(rt) == null) Add(g, rt);
+                if (g.GetComponent(r.type) == null) Add(g, r.type);
             var c = Create(g, t);
             Fill(c, 0);
             Sync(c);
@@ -263,7 +258,7 @@ namespace UnityEngine {
             try {
                 root = CloneTree(src, map);
                 root.name = src.name + "(Clone)";
-                foreach (var kv in map.ToList()) if (kv.Key is Component && !(kv.Key is Transform)) CopyFields(kv.Key, kv.Value, map, 0);
+                foreach (var kv in map) if (kv.Key is Component && !(kv.Key is Transform)) CopyFields(kv.Key, kv.Value, map, 0);
                 root.transform.SetParent(parent, false);
             } finally { quiet--; }
             SyncTree(root);
@@ -276,7 +271,7 @@ namespace UnityEngine {
             g.transform.CopyPose(s.transform);
             map[s.transform] = g.transform;
             foreach (var c in s.comps) {
-                if (c is Transform || c.dead) continue;
+                if (c is Transform) continue;
                 var n = Create(g, c.GetType());
                 if (c is Behaviour b) ((Behaviour)n).enabledSelf = b.enabledSelf;
                 map[c] = n;

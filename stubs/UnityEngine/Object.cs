@@ -44,7 +44,7 @@ namespace UnityEngine {
         }
         public T AddComponent<T>() where T : Component => (T)Engine.Add(this, typeof(T));
         public Component AddComponent(Type type) => Engine.Add(this, type);
-        public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
+        public T GetComponent<T>() => GetComponent(typeof(T)) is T t ? t : default;
         public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.Send(new[] { this }, methodName, value, options, "SendMessage");
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.Send(Engine.Tree(this), methodName, parameter, options, "BroadcastMessage");
@@ -114,7 +114,7 @@ namespace UnityEngine {
     public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute {
-        internal Type[] types;
-        public RequireComponent(Type requiredComponent) { types = new[] { requiredComponent }; }
+        internal Type type;
+        public RequireComponent(Type requiredComponent) { type = requiredComponent; }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Network (isClient) and the networking pump: background socket threads post
-// to a queue that runs on the main thread when the host raises Host.EarlyUpdate; Host.OnReset closes all.
+// to a queue that Host.Frame runs on the main thread before the frame's scripts; Host.Reset closes all.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -22,8 +22,6 @@ namespace UnityEngine.Networking
 		static readonly ConcurrentQueue<Action> queue = new ConcurrentQueue<Action>();
 		static readonly HashSet<IDisposable> open = new HashSet<IDisposable>();
 
-		static NetLoop() { Host.EarlyUpdate += Pump; Host.OnReset += Reset; }
-		internal static void Init() { }
 		internal static void Post(Action a) => queue.Enqueue(a);
 		internal static void Run(Action a) => new Thread(() => { try { a(); } catch { } }) { IsBackground = true }.Start();
 		internal static void Track(IDisposable d) => open.Add(d);
@@ -35,21 +33,21 @@ namespace UnityEngine.Networking
 		}
 
 		// Runs what was queued before this frame; what handlers queue now waits for the next frame.
-		static void Pump()
+		internal static void Pump()
 		{
 			for (int n = queue.Count; n-- > 0 && queue.TryDequeue(out var a);)
 				try { a(); } catch (Exception e) { Debug.LogError(e); }
 			NetworkServer.Poll();
 		}
 
-		static void Reset()
+		// Queued posts stay: each checks it is still current, and a stale accepted socket closes itself.
+		internal static void Reset()
 		{
 			gen++;
 			NetworkServer.Clear();
 			foreach (var c in NetworkClient.all.ToArray()) c.Disconnect();
 			foreach (var d in open) d.Dispose();
 			open.Clear();
-			queue.Clear();
 			NetworkManager.singleton = null;
 		}
 	}

@@ -14,24 +14,12 @@ namespace UnityEngine.Networking
 		internal const short MsgType = 8; // reserved UNet id, never a user handler
 		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		class Box<T> { public T v = default; }
 		class Update { public string obj, type, field, value; }
 
 		internal static IEnumerable<FieldInfo> Fields(Type t) => t == typeof(NetworkBehaviour) ? Enumerable.Empty<FieldInfo>()
 			: t.GetFields(All).Where(f => f.IsDefined(typeof(SyncVarAttribute))).Concat(Fields(t.BaseType));
 
-		internal static string Pack(FieldInfo f, object o)
-		{
-			var box = Activator.CreateInstance(typeof(Box<>).MakeGenericType(f.FieldType));
-			box.GetType().GetField("v").SetValue(box, f.GetValue(o));
-			return JsonUtility.ToJson(box);
-		}
-
-		static object Unpack(FieldInfo f, string json)
-		{
-			var t = typeof(Box<>).MakeGenericType(f.FieldType);
-			return t.GetField("v").GetValue(JsonUtility.FromJson(json, t));
-		}
+		internal static string Pack(FieldInfo f, object o) => JsonUtility.ToJson(f.GetValue(o));
 
 		internal static void Send(NetworkConnection c, NetworkBehaviour nb, string field, string value) =>
 			c.Send(MsgType, JsonUtility.ToJson(new Update { obj = nb.gameObject.name, type = nb.GetType().FullName, field = field, value = value }));
@@ -44,13 +32,11 @@ namespace UnityEngine.Networking
 			{
 				if (nb.gameObject.name != u.obj || nb.GetType().FullName != u.type || NetworkServer.IsSpawned(nb)) continue;
 				var f = Fields(nb.GetType()).First(x => x.Name == u.field);
-				object v = Unpack(f, u.value);
+				object v = JsonUtility.FromJson(u.value, f.FieldType);
 				f.SetValue(nb, v);
 				string hook = f.GetCustomAttribute<SyncVarAttribute>().hook;
-				if (hook != null) Hook(nb.GetType(), hook).Invoke(nb, new[] { v });
+				if (hook != null) Engine.Call(nb, hook, v, true);
 			}
 		}
-
-		static MethodInfo Hook(Type t, string name) => t.GetMethod(name, All) ?? Hook(t.BaseType, name);
 	}
 }

@@ -15,11 +15,7 @@ namespace UnityEngine.Networking
 
 		public bool isConnected { get; private set; }
 
-		public NetworkClient()
-		{
-			NetLoop.Init();
-			all.Add(this);
-		}
+		public NetworkClient() => all.Add(this);
 
 		public void RegisterHandler(short msgType, NetworkMessageDelegate handler) => handlers[msgType] = handler;
 
@@ -38,7 +34,7 @@ namespace UnityEngine.Networking
 				catch (SocketException)
 				{
 					NetLoop.Post(() => { if (!c.closed) Debug.LogWarning("Could not connect to " + address + ":" + port); });
-					throw;
+					return;
 				}
 				NetLoop.Post(() => { if (!c.closed) Connected(); });
 				c.Read(Dispatch, () => isConnected = false);
@@ -57,8 +53,7 @@ namespace UnityEngine.Networking
 			{
 				if (conn.peer == null) SyncVars.Apply(payload);
 			}
-			else if (handlers.TryGetValue(type, out var h)) h(new NetworkMessage { conn = conn, payload = payload });
-			else Debug.LogError("Unknown message ID " + type);
+			else NetworkMessage.Dispatch(handlers, conn, type, payload);
 		}
 
 		internal void Disconnect()

@@ -18,11 +18,7 @@ namespace UnityEngine.Networking
 		public bool isServer { get; set; }
 		public bool isClient { get; set; }
 
-		public bool Initialize()
-		{
-			NetLoop.Init();
-			return true;
-		}
+		public bool Initialize() => true;
 
 		public bool StartAsServer()
 		{

@@ -10,11 +10,7 @@ namespace UnityEngine.Networking
 		public int networkPort = 7777;
 		public ConnectionConfig connectionConfig { get; } = new ConnectionConfig();
 
-		void Awake()
-		{
-			NetLoop.Init();
-			singleton = this;
-		}
+		void Awake() => singleton = this;
 
 		public virtual NetworkClient StartHost()
 		{

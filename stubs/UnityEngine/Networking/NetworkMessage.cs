@@ -1,7 +1,7 @@
 // Stand-in for UNet's messages: MessageBase writes every field through JsonUtility; a NetworkMessage
 // carries the connection, the type id and the payload. Also the small UNet types src/ names.
 using System;
-using System.Reflection;
+using System.Collections.Generic;
 
 namespace UnityEngine.Networking
 {
@@ -11,13 +11,7 @@ namespace UnityEngine.Networking
 	{
 		public virtual string Serialize() => JsonUtility.ToJson(this);
 
-		public virtual void Deserialize(string data)
-		{
-			var o = JsonUtility.FromJson(data, GetType());
-			for (var t = GetType(); t != typeof(MessageBase); t = t.BaseType)
-				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					f.SetValue(this, f.GetValue(o));
-		}
+		public virtual void Deserialize(string data) => JsonUtility.Overwrite(data, this);
 	}
 
 	public class NetworkMessage
@@ -30,6 +24,13 @@ namespace UnityEngine.Networking
 			var m = new TMsg();
 			m.Deserialize(payload);
 			return m;
+		}
+
+		// Runs the handler registered for type, as the server's and the clients' dispatch both do.
+		internal static void Dispatch(Dictionary<short, NetworkMessageDelegate> handlers, NetworkConnection conn, short type, string payload)
+		{
+			if (handlers.TryGetValue(type, out var h)) h(new NetworkMessage { conn = conn, payload = payload });
+			else Debug.LogError("Unknown message ID " + type + " connId:" + conn.connectionId);
 		}
 	}
 

@@ -20,11 +20,7 @@ namespace UnityEngine.Networking
 
 		public static bool active { get; private set; }
 
-		public static void RegisterHandler(short msgType, NetworkMessageDelegate handler)
-		{
-			NetLoop.Init();
-			handlers[msgType] = handler;
-		}
+		public static void RegisterHandler(short msgType, NetworkMessageDelegate handler) => handlers[msgType] = handler;
 
 		public static bool SendToAll(short msgType, MessageBase msg)
 		{
@@ -89,11 +85,7 @@ namespace UnityEngine.Networking
 						foreach (var v in o.Value) SyncVars.Send(c, o.Key, v.Key, v.Value);
 		}
 
-		internal static void Dispatch(NetworkConnection c, short type, string payload)
-		{
-			if (handlers.TryGetValue(type, out var h)) h(new NetworkMessage { conn = c, payload = payload });
-			else Debug.LogError("Unknown message ID " + type + " connId:" + c.connectionId);
-		}
+		internal static void Dispatch(NetworkConnection c, short type, string payload) => NetworkMessage.Dispatch(handlers, c, type, payload);
 
 		// Each frame: SyncVars whose value changed go to remote connections (the host's client shares these objects).
 		internal static void Poll()
