@@ -29,7 +29,7 @@ public static class AppScene {
     static AnimationCurve Ramp() => AnimationCurve.Linear(0, 0, 1, 1);
     static AnimationCurve Fade() => AnimationCurve.Linear(0, 1, 1, 0);
 
-    public static void Build(GameRole role, int networkPort = 7777, int broadcastPort = 47777) {
+    public static void Build(GameRole role, int networkPort, int broadcastPort) {
         bool controller = role == GameRole.CONTROLLER;
 
         // Managers and network

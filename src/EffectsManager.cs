@@ -12,10 +12,7 @@ public class EffectsManager : SingletonBehaviour<EffectsManager>
     /// </summary>
     public void ShakeAllCustom(float strength)
     {
-        foreach (Shaker shaker in FindObjectsOfType<Shaker>())
-        {
-            shaker.ShakeRandom(strength);
-        }
+        Shaker.ShakeAllRandom(strength);
     }
 
     public void VibrateTiny()

@@ -41,7 +41,7 @@ public static class VectorExtension {
     }
 
     public static Vector3 cross(this Vector3 a, Vector3 b) {
-        return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+        return Vector3.Cross(a, b);
     }
 
     public static float dot(this Vector3 a, Vector3 b) {
@@ -52,7 +52,7 @@ public static class VectorExtension {
     /// Per component product.
     /// </summary>
     public static Vector3 times(this Vector3 a, Vector3 b) {
-        return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+        return Vector3.Scale(a, b);
     }
 
     /// <summary>

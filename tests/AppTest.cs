@@ -11,6 +11,9 @@ public abstract class AppTest : EngineTest
     protected Commands commands = new Commands(Host.Frame);
     protected int port, broadcastPort;
 
+    /// <summary>The player panel also shows for the controller, as the inspector sets it.</summary>
+    protected const string ShowPlayerPanel = "set PlayerPanel RoleEnablerController.enabledForRoles CONTROLLER CLIENT";
+
     /// <summary>Loads the scene on ports of its own and runs its first frame.</summary>
     protected void Load(GameRole role = GameRole.CONTROLLER)
     {
@@ -34,6 +37,12 @@ public abstract class AppTest : EngineTest
     protected static T Find<T>(string name) where T : Component
     {
         return Find(name).GetComponent<T>();
+    }
+
+    /// <summary>The names of the object's active children.</summary>
+    protected static string[] Kids(string name)
+    {
+        return Find(name).transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
     }
 
     protected static bool Logged(string text)

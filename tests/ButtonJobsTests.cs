@@ -7,8 +7,6 @@ using Xunit;
 // The scan button, the action buttons through BulletManager and the hold-to-reset button.
 public class ButtonJobsTests : AppTest
 {
-    // The player panel also shows for the controller, as the inspector sets it.
-    const string ShowPlayerPanel = "set PlayerPanel RoleEnablerController.enabledForRoles CONTROLLER CLIENT";
     static bool Capturing => Find<CameraDeviceBaseBehaviour>("CameraDevice").IsCapturing;
     static string[] Sounds => Host.AllObjects.Select(g => g.GetComponent<AudioSource>()).Where(s => s != null && s.isPlaying).Select(s => s.clip.name).ToArray();
     static Color ResetColor => Find<Image>("ResetButton").color;

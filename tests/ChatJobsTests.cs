@@ -6,9 +6,7 @@ using Xunit;
 // The chat on the host device: balloons, the unread indicator, the chat buttons and the debug chat.
 public class ChatJobsTests : AppTest
 {
-    // The player panel also shows for the controller, as the inspector sets it.
-    const string ShowPlayerPanel = "set PlayerPanel RoleEnablerController.enabledForRoles CONTROLLER CLIENT";
-    static string[] Balloons => Find("Messages").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
+    static string[] Balloons => Kids("Messages");
     static bool Unread => Find<ChatScreen>("ChatScreen").hasUnreadMessage;
 
     [Fact]

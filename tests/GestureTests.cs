@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,19 +7,18 @@ using Xunit;
 /// Touch gestures through the app's scene: the example's mouse and touch commands reach FingerManager,
 /// GestureManager drives the detectors and raises each result that finishes.
 /// </summary>
-public class GestureTests : EngineTest
+public class GestureTests : AppTest
 {
     const string Zigzag = "mouse down 500 500;mouse drag 700 500;mouse drag 300 500;mouse drag 700 500;mouse drag 300 500;mouse drag 700 500;mouse drag 300 500;mouse up 300 500";
     readonly List<GestureResult> done = new List<GestureResult>();
-    readonly Commands commands = new Commands(dt => Host.Frame(dt), TextWriter.Null);
 
     public GestureTests()
     {
-        Host.LoadScene(() => AppScene.Build(GameRole.CLIENT, 27361, 47361));
-        Object.FindObjectOfType<GestureManager>().onGesture.AddListener(done.Add);
+        Load(GameRole.CLIENT);
+        Find<GestureManager>("GestureManager").onGesture.AddListener(done.Add);
     }
 
-    void Run(string script) { foreach (var line in script.Split(';')) Assert.True(commands.Run(line), line); }
+    void Run(string script) { Run(script.Split(';')); }
     GestureType[] Types => done.Select(r => r.type).ToArray();
     GestureResult Finished(GestureType type) => Assert.Single(done, r => r.type == type);
     static Dictionary<int, FingerMetrics> Fingers => FingerManager.Get().fingers;

@@ -8,9 +8,6 @@ using Xunit;
 // The room's state, its completion request, the hint, the roles and the timer on a controller device.
 public class RoomJobsTests : AppTest
 {
-    // The player panel also shows for the controller, as the inspector sets it.
-    const string ShowPlayerPanel = "set PlayerPanel RoleEnablerController.enabledForRoles CONTROLLER CLIENT";
-    static string[] Kids(string name) => Find(name).transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
     static string Text(string name) => Find<Text>(name).text;
     static string Shown => Text("Minutes") + ":" + Text("Seconds");
 

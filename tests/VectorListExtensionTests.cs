@@ -23,5 +23,7 @@ public class VectorListExtensionTests
     {
         List<Vector2> path = new List<Vector2> { new Vector2(0, 0), new Vector2(0.1f, 0), new Vector2(0.2f, 0) };
         Assert.Equal(new List<Vector2> { new Vector2(0, 0), new Vector2(0.2f, 0) }, path.merge(1f));
+        List<Vector3> path3 = new List<Vector3> { new Vector3(0, 0, 1), new Vector3(0.1f, 0, 1), new Vector3(0.2f, 0, 1) };
+        Assert.Equal(new List<Vector3> { new Vector3(0, 0, 1), new Vector3(0.2f, 0, 1) }, path3.merge(1f));
     }
 }
