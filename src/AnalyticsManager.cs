@@ -23,8 +23,8 @@ public class AnalyticsManager : MonoBehaviour {
     [Serializable]
     private class EventStack {
         private bool unsaved = false;
-        private bool tooManyRequests = false;
-        private List<CustomEvent> stack = new List<CustomEvent>();
+        [SerializeField] private bool tooManyRequests = false;
+        [SerializeField] private List<CustomEvent> stack = new List<CustomEvent>();
 
         public void AddCustomEvent(CustomEvent customEvent) {
             unsaved = true;
@@ -95,10 +95,10 @@ public class AnalyticsManager : MonoBehaviour {
 
     [Serializable]
     private class CustomEvent {
-        private string userid;
-        private Gender gender;
-        private int birthyear;
-        private List<CustomParameter> parameters = new List<CustomParameter>();
+        [SerializeField] private string userid;
+        [SerializeField] private Gender gender;
+        [SerializeField] private int birthyear;
+        [SerializeField] private List<CustomParameter> parameters = new List<CustomParameter>();
 
         public CustomEvent(string userid, Gender gender, int birthyear, string eventName) {
             this.userid = userid;
@@ -116,6 +116,7 @@ public class AnalyticsManager : MonoBehaviour {
             this.eventName = eventName;
         }
 
+        [field: SerializeField]
         public string eventName { get; private set; }
 
         public void AddParameter(CustomParameter parameter) {
@@ -143,9 +144,9 @@ public class AnalyticsManager : MonoBehaviour {
 
     [Serializable]
     private class CustomParameter {
-        private string name;
-        private string value;
-        private Type type;
+        [SerializeField] private string name;
+        [SerializeField] private string value;
+        [SerializeField] private Type type;
 
         /// <summary>
         /// Values are stored as text with a type tag so the parameter serializes with the stack,

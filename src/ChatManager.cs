@@ -19,8 +19,10 @@ public class ChatManager : SingletonBehaviour<ChatManager>, IEscapeRoomCore
 			return chatHistory;
 		}
 		set {
+			// Copied first, so a value that reads the current history still sees it.
+			var newHistory = new List<ChatMessage>(value);
 			chatHistory.Clear();
-			chatHistory.AddRange(value);
+			chatHistory.AddRange(newHistory);
 			updatedChatHistory = true;
 		}
 	}
@@ -75,6 +77,7 @@ public class ChatManager : SingletonBehaviour<ChatManager>, IEscapeRoomCore
 	public void OnEscapeRoomReset()
 	{
 		chatHistory.Clear();
+		updatedChatHistory = true;
 		if (CustomNetworkManager.Instance.IsServer)
 		{
 			SendChatHistoryToAll();

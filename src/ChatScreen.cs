@@ -67,8 +67,8 @@ public class ChatScreen : SingletonBehaviour<ChatScreen>, IEscapeRoomCore
             }
             messages = history;
         }
-        // The unread flag is also cleared when an update adds nothing.
-        SetHasUnreadMessage(messagesAdded);
+        // The unread flag is also cleared when an update adds nothing or the chat is open.
+        SetHasUnreadMessage(messagesAdded && !ScannerManager.Get().IsChatOpened());
     }
 
     void SetHasUnreadMessage(bool hasUnreadMessage)

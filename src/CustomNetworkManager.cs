@@ -57,7 +57,7 @@ public class CustomNetworkManager : NetworkManager
 	{
 		get
 		{
-			return UnityEngine.Network.isClient;
+			return client != null;
 		}
 	}
 
@@ -72,11 +72,11 @@ public class CustomNetworkManager : NetworkManager
 	{
 		currentGuid = Guid.NewGuid().ToString();
 		instance = this;
-		UpdateMode();
 
 		// Raised queue size, so bursts such as photo parts are less likely to overflow the send
-		// queue.
+		// queue; set before UpdateMode starts a host, which takes the config as it is then.
 		this.connectionConfig.MaxSentMessageQueueSize = 1024;
+		UpdateMode();
 
 		RoleManager.Get().RoleChangedEvent += (s, e) =>
 		{
@@ -94,7 +94,7 @@ public class CustomNetworkManager : NetworkManager
 		{
 			if (!NetworkServer.active)
 			{
-				if (UnityEngine.Network.isClient)
+				if (IsClient)
 				{
 					StopClient();
 				}

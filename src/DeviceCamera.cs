@@ -18,7 +18,9 @@ public class DeviceCamera : MonoBehaviour
         webcam.Play();
         rawImage.color = Color.white;
         webcamTransform.localEulerAngles = new Vector3(0, 0, -1) * webcam.videoRotationAngle;
-        webcamTransform.sizeDelta = new Vector2(webcam.width, webcam.height);
+        // Until the camera delivers its first frame, width and height are a 16x16 placeholder, so the
+        // size asked for gives the aspect ratio.
+        webcamTransform.sizeDelta = new Vector2(webcam.requestedWidth, webcam.requestedHeight);
         // Scales the image so its height is height+padding while the aspect ratio stays the
         // camera's.
         webcamTransform.sizeDelta = webcamTransform.sizeDelta * ((height + padding) / webcamTransform.sizeDelta.y);

@@ -155,7 +155,7 @@ public class FingerManager : MonoBehaviour
         }
         else
         {
-            if( requireMetrics ) fingers[id].AddPoint( position );
+            if( fingers[id] != null ) fingers[id].AddPoint( position );
 
             foreach( IFingerChangeListener listener in listeners )
             {
@@ -170,7 +170,7 @@ public class FingerManager : MonoBehaviour
 
         if( fingers.ContainsKey( id ) )
         {
-            if( requireMetrics )
+            if( fingers[id] != null )
             {
                 fingers[id].AddPoint( position );
                 fingers[id].End();

@@ -37,8 +37,6 @@ public class HintChanger : MonoBehaviour
 	{
 		var input = editField.GetComponent<InputField>();
 		var content = input.text;
-		// Assigns the SyncVar directly rather than through SetHint, so the value stays local
-		// unless it is set on the server.
-		HintManager.Instance.hint = content;
+		HintManager.Instance.SetHint(content);
 	}
 }

@@ -42,6 +42,8 @@ public class HintManager : NetworkBehaviour
 
 	private void OnHintChanged(string newHint)
 	{
+		// A hooked SyncVar is not assigned on clients; the hook stores the new value.
+		hint = newHint;
 		if (this.HintChanged != null)
 		{
 			this.HintChanged(this, null);

@@ -18,15 +18,17 @@ public static class ObjectPool<T> {
     }
 
     /// <summary>
-    /// Called outside the lock, so the filler and the Pop after it run unlocked. Without a filler,
-    /// T needs a public parameterless constructor.
+    /// Called outside the lock, so the filler runs unlocked; the Pop after it takes the lock.
+    /// Without a filler, T needs a public parameterless constructor.
     /// </summary>
     static T Create() {
         if (filler != null) {
             filler(FILL_RATE);
 
-            if (pool.Count > 0) {
-                return pool.Pop();
+            lock (pool) {
+                if (pool.Count > 0) {
+                    return pool.Pop();
+                }
             }
         }
 

@@ -33,8 +33,8 @@ public class PinchDetector : ITouchDetector
         Vector2 point1                  = result.GetLastPosition(0);
         Vector2 point2                  = result.GetLastPosition(1);
 
-        // vector1 stays fixed at the starting center. Rotation is measured from it, while vector2
-        // follows the current center.
+        // vector1 stays fixed at the starting center, while vector2 follows the current center.
+        // Rotation is measured around the center of the moment.
         result.vector1                  = (point1+point2) * 0.5f;                       // center of zoom
         result.magnitude                = (point1 - point2).magnitude;
         result.scaling                  = 1;
@@ -63,7 +63,7 @@ public class PinchDetector : ITouchDetector
             result.magnitude            = (result.GetLastPosition(0) - result.GetLastPosition(1)).magnitude;
             result.scaling              = result.magnitude / startDistance;
 
-            Vector2 difference          = point1 - result.vector1;                      // rotation
+            Vector2 difference          = point1 - result.vector2;                      // rotation
             result.rotation             = Mathf.Atan2( difference.x, difference.y );   // rotation
 
             // This is checked after the update, so a canceled result keeps the last frame's

@@ -43,7 +43,7 @@ public class RoleEnablerController : MonoBehaviour
 	/// </summary>
 	public void Enable()
 	{
-		if (!gameObject.activeInHierarchy)
+		if (!gameObject.activeSelf)
 		{
 			gameObject.SetActive(true);
 			OnEnabledByRole();
@@ -52,7 +52,7 @@ public class RoleEnablerController : MonoBehaviour
 
 	public void Disable()
 	{
-		if (gameObject.activeInHierarchy)
+		if (gameObject.activeSelf)
 		{
 			gameObject.SetActive(false);
 			OnDisabledByRole();

@@ -47,6 +47,7 @@ public class SFXManager : SingletonBehaviour<SFXManager> {
         // when playback stops.
         GameObject obj = Pool.get(SFXManager.Get().sfxBaseObject);
         Dump.me(obj);
+        obj.transform.position = position;
         return obj.GetComponent<AudioSource>();
     }
     #endregion object functions
@@ -95,6 +96,8 @@ public class SFXManager : SingletonBehaviour<SFXManager> {
         source.clip = clip;
         source.volume = baseVolume;
         source.Play();
+        // A pooled object may still hold the listener of an earlier sound.
+        source.GetComponent<SFXMonitor>().listener = null;
 
         SetPlaying(clip);
     }

@@ -4,7 +4,8 @@ using System.Collections.Generic;
 public class Shaker : MonoBehaviour {
 
     /// <summary>
-    /// Filled in Start. The static ShakeAll methods reach every registered instance.
+    /// Filled in Start and emptied in OnDestroy. The static ShakeAll methods reach every registered
+    /// instance.
     /// </summary>
     static List<Shaker> shakers = new List<Shaker>();
 
@@ -50,6 +51,10 @@ public class Shaker : MonoBehaviour {
         // The rest position is captured once. Position changes by other code are overwritten
         // during a shake and at its end.
         basePosition = transform.localPosition;
+    }
+
+    void OnDestroy() {
+        shakers.Remove(this);
     }
 
     public void ShakeRandom(float strength) {

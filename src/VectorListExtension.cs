@@ -28,7 +28,7 @@ public static class VectorListExtension
             }
         }
         
-        if( result.Count <= 1 || VectorExtension.sqrDistance( result.last(), points.last() ) > mergeDistanceSqr )
+        if( points.Count > 1 && ( result.Count <= 1 || VectorExtension.sqrDistance( result.last(), points.last() ) > mergeDistanceSqr ) )
         {
             result.Add( points.last() );
         }
@@ -60,8 +60,8 @@ public static class VectorListExtension
         }
         
         // If only the first point was kept, the end point is appended rather than overwriting the
-        // start.
-        if( result.Count <= 1 || VectorExtension.sqrDistance( result.last(), points.last() ) > mergeDistanceSqr )
+        // start; a one-point list keeps just that point.
+        if( points.Count > 1 && ( result.Count <= 1 || VectorExtension.sqrDistance( result.last(), points.last() ) > mergeDistanceSqr ) )
         {
             result.Add( points.last() );
         }

@@ -110,12 +110,11 @@ public class VibrationManager : MonoBehaviour {
         }
 
 
-        // Removing at i without stepping back skips the next job until the next frame, so two jobs
-        // due together fire on separate frames.
+        // Removing at i steps back, so the job shifted into its place runs in the same frame.
         for (int i = 0; i < vibrationJobs.Count; i++) {
             if (vibrationJobs[i].time <= Time.time) {
                 Vibrate(vibrationJobs[i]);
-                vibrationJobs.RemoveAt(i);
+                vibrationJobs.RemoveAt(i--);
             }
         }
     }
@@ -149,20 +148,20 @@ public class VibrationManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Needs a live instance; calling before any manager exists throws.
+    /// Creates the manager through Get() when none exists yet.
     /// </summary>
     public static void DelayedVibrate(float delay) {
         if (quit) {
             return;
         }
-        instance.vibrationJobs.Add(new VibrationJob() { time = Time.time + delay });
+        Get().vibrationJobs.Add(new VibrationJob() { time = Time.time + delay });
     }
 
     public static void DelayedVibrate(float delay, long milliseconds) {
         if (quit) {
             return;
         }
-        instance.vibrationJobs.Add(new LengthyVibrationJob(){ ms=milliseconds, time = Time.time + delay });
+        Get().vibrationJobs.Add(new LengthyVibrationJob(){ ms=milliseconds, time = Time.time + delay });
     }
 
     /// <summary>
@@ -172,7 +171,7 @@ public class VibrationManager : MonoBehaviour {
         if (quit) {
             return;
         }
-        instance.vibrationJobs.Add(new PatternedVibrationJob(){ pattern=pattern, repeat=repeat, time = Time.time + delay});
+        Get().vibrationJobs.Add(new PatternedVibrationJob(){ pattern=pattern, repeat=repeat, time = Time.time + delay});
     }
 
     public static void Vibrate(long milliseconds) {

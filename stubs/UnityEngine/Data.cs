@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's data services: JsonUtility (through Newtonsoft.Json, every instance field),
+// Stand-in for UnityEngine's data services: JsonUtility (through Newtonsoft.Json, the fields Unity serializes),
 // PlayerPrefs (one JSON file under Application.persistentDataPath, written on each change), Analytics
 // (records and logs each event, answers Ok unless a test queued another answer) and SceneManagement
 // (the one scene the host loaded).
@@ -12,8 +12,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine {
-    // Writes every instance field, public or not (property backing fields too); enums as numbers.
-    // Objects without a parameterless constructor are made without running one.
+    // Writes the fields Unity's serializer writes: public or [SerializeField], not [NonSerialized]; enums
+    // as numbers. Objects without a parameterless constructor are made without running one.
     public static class JsonUtility {
         static readonly JsonSerializerSettings settings = new JsonSerializerSettings {
             ContractResolver = new FieldResolver(),
@@ -30,7 +30,7 @@ namespace UnityEngine {
                 var l = new List<MemberInfo>();
                 for (var x = t; x != null && x != typeof(object); x = x.BaseType)
                     foreach (var f in x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(f.FieldType) && !l.Any(m => m.Name == f.Name)) l.Add(f);
+                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(f.FieldType) && !l.Any(m => m.Name == f.Name)) l.Add(f);
                 return l;
             }
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization) {

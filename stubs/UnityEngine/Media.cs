@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine's renderer and media types, drawing and sounding nothing: Camera (orthographic,
 // one world unit per screen pixel, the camera's position at the screen's centre), textures (Texture2D decodes
-// PNG/JPEG with StbImageSharp; WebCamTexture gives the size it was asked for), Sprite, SpriteRenderer,
-// AudioClip/AudioSource and VideoClip/VideoPlayer (playing for the clip's length in game time), ParticleSystem.
+// PNG/JPEG with StbImageSharp; WebCamTexture gives the size it was asked for once its first frame arrives),
+// Sprite, SpriteRenderer, AudioClip/AudioSource and VideoClip/VideoPlayer (playing for the clip's length in
+// game time), ParticleSystem.
 using System;
 using System.Linq;
 using StbImageSharp;
@@ -33,11 +34,17 @@ namespace UnityEngine {
             } catch (Exception) { return false; }
         }
     }
+    // Like a camera device, it gives a 16x16 placeholder size until its first frame arrives, a frame after Play.
     public sealed class WebCamTexture : Texture {
+        int playFrame = int.MaxValue;
         public WebCamTexture(int requestedWidth, int requestedHeight) { width = requestedWidth; height = requestedHeight; }
+        public override int width => Time.frameCount > playFrame ? base.width : 16;
+        public override int height => Time.frameCount > playFrame ? base.height : 16;
+        public int requestedWidth => base.width;
+        public int requestedHeight => base.height;
         public bool isPlaying { get; private set; }
         public int videoRotationAngle => 0;
-        public void Play() => isPlaying = true;
+        public void Play() { isPlaying = true; playFrame = Time.frameCount; }
     }
 
     public sealed class Sprite : Object {

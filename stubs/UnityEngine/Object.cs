@@ -69,7 +69,8 @@ namespace UnityEngine {
     public class Component : Object {
         internal GameObject go = Engine.owner;
         internal bool awake, on, started; // Awake ran; OnEnable ran and no OnDisable since; Start ran
-        public GameObject gameObject => go;
+        // As in Unity, a destroyed component's object can't be reached.
+        public GameObject gameObject => dead ? throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.") : go;
         public Transform transform => go.transform;
         public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
@@ -102,6 +103,10 @@ namespace UnityEngine {
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame { }
+
+    public class MissingReferenceException : Exception {
+        public MissingReferenceException(string message) : base(message) { }
+    }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 

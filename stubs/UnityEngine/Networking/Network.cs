@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Network (isClient) and the networking pump: background socket threads post
+// Stand-in for UnityEngine's legacy Network (isClient: never set by UNet) and the networking pump: background socket threads post
 // to a queue that Host.Frame runs on the main thread before the frame's scripts; Host.Reset closes all.
 using System;
 using System.Collections.Concurrent;
@@ -10,7 +10,8 @@ namespace UnityEngine
 {
 	public class Network
 	{
-		public static bool isClient => NetworkClient.all.Exists(c => c.isConnected);
+		// Legacy networking, which this app doesn't start: UNet's clients never show here.
+		public static bool isClient => false;
 	}
 }
 

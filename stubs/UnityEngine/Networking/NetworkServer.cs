@@ -82,7 +82,7 @@ namespace UnityEngine.Networking
 			if (c.tcp != null)
 				foreach (var o in spawned)
 					if (o.Key != null)
-						foreach (var v in o.Value) SyncVars.Send(c, o.Key, v.Key, v.Value);
+						foreach (var v in o.Value) SyncVars.Send(c, o.Key, v.Key, v.Value, true);
 		}
 
 		internal static void Dispatch(NetworkConnection c, short type, string payload) => NetworkMessage.Dispatch(handlers, c, type, payload);
@@ -100,7 +100,7 @@ namespace UnityEngine.Networking
 					if (o.Value[f.Name] == v) continue;
 					o.Value[f.Name] = v;
 					foreach (var c in conns.Values.ToList())
-						if (c.tcp != null) SyncVars.Send(c, o.Key, f.Name, v);
+						if (c.tcp != null) SyncVars.Send(c, o.Key, f.Name, v, false);
 				}
 			}
 		}
