@@ -36,6 +36,10 @@ public class DeviceJobsTests : AppTest
         Assert.Equal(0, Playing());
         Assert.Equal(3, Find("Pool").transform.childCount);
         Assert.Equal(new[] { "start", "update", "end" }, listener.heard.Distinct());
+        listener.heard.Clear();
+        SFXManager.PlayPitchy(clip);                                        // reuses the listener's pooled object
+        Run("wait 0.6");
+        Assert.Empty(listener.heard);
         SFXManager.Play(clip, 1, 0, null, true);
         Assert.Equal((1, 2), (Playing(), Find("Pool").transform.childCount));
     }
@@ -52,6 +56,17 @@ public class DeviceJobsTests : AppTest
         Run("wait 0.2");
         Assert.Empty(jobs);
         Assert.False(Logged("Error"));
+    }
+
+    [Fact]
+    public void DelayedVibrationBeforeAnyManagerCreatesOne()
+    {
+        var quit = typeof(VibrationManager).GetField("quit", BindingFlags.NonPublic | BindingFlags.Static);
+        quit.SetValue(null, false);                                         // a manager without a vibrator or fallback turns it on
+        Host.LoadScene(() => { });
+        VibrationManager.DelayedVibrate(0.5f);
+        Assert.NotNull(Object.FindObjectOfType<VibrationManager>());
+        quit.SetValue(null, false);
     }
 
     [Fact]

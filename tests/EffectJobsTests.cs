@@ -52,6 +52,9 @@ public class EffectJobsTests : AppTest
         Assert.Equal(Vector3.zero, cam.localPosition);
         Assert.NotEqual(model, Find("Model").transform.eulerAngles);
         Assert.Equal(72, Find("Spinner").transform.eulerAngles.z - spin, 1);
+        Object.Destroy(Find<Shaker>("MainCamera"));
+        Run("wait 0.1");
+        Shaker.ShakeAll(Vector3.right, 1);                                  // a destroyed shaker is no longer reached
         var logo = Find("Logo").transform;
         float Path() { float d = 0; for (int i = 0; i < 30; i++) { var p = logo.localPosition; commands.Step(); d += (logo.localPosition - p).magnitude; } return d; }
         float normal = Path();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -66,6 +67,29 @@ public class GestureTests : AppTest
         Assert.Equal(new Vector2(500, 500), pinch.vector2);                     // the centre
         Assert.Equal(2, pinch.metrics.Count);
         Assert.Contains(Host.Logs, l => l.StartsWith("Gesture PINCH") && l.Contains("scaling 3"));
+    }
+
+    [Fact]
+    public void FingersMovingTogetherKeepThePinchRotation()
+    {
+        Run("touch 0 began 400 500;touch 1 began 600 500;touch 0 moved 400 700;touch 1 moved 600 700;touch 0 moved 400 900;touch 1 moved 600 900;touch 1 ended 600 900");
+        var pinch = Finished(GestureType.PINCH);
+        Assert.Equal(-Mathf.PI / 2, pinch.rotation, 3);                         // finger 0 still left of the centre
+        Assert.Equal(1, pinch.scaling, 3);
+    }
+
+    [Fact]
+    public void FingersPressedBeforeMetricsWereRequiredStillMoveAndRelease()
+    {
+        Find("GestureManager").SetActive(false);
+        typeof(FingerManager).GetField("requireMetrics", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        Run("mouse down 500 500;touch 0 began 100 100");
+        FingerManager.SetMetricsRequired();
+        Run("touch 0 moved 200 100;mouse drag 600 500;mouse up 600 500");
+        Assert.Equal(new[] { 0 }, Fingers.Keys);
+        Host.SendApplicationMessage("OnApplicationFocus", false);
+        Assert.Empty(Fingers);
+        Assert.False(Logged("Error"));
     }
 
     [Fact]

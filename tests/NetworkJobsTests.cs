@@ -1,10 +1,13 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -200,5 +203,14 @@ public class NetworkJobsTests : AppTest
         Assert.True(Until(() => CustomNetworkManager.Instance.IsClientConnected()), "connected to the new host");
         Assert.True(Logged("Connecting to discovered host: 127.0.0.1"));
         Assert.Equal(1, client.Count("Server started"));
+    }
+
+    [Fact]
+    public void ClientTurningControllerClosesItsConnectionBeforeHosting()
+    {
+        using var client = Connected();
+        var conns = (IDictionary)typeof(NetworkServer).GetField("conns", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        client.Run("set RoleManager RoleManager.role CONTROLLER");           // its own host can't take this machine's port
+        Assert.True(Until(() => !conns.Contains(1)), "the client's connection closed");
     }
 }

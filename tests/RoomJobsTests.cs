@@ -83,6 +83,9 @@ public class RoomJobsTests : AppTest
         Assert.True(Logged("Switched to CLIENT mode"));
         Run("set RoleManager RoleManager.role CONTROLLER", "wait 0.5");
         Assert.Equal(new[] { "ControllerPanel off", "PlayerPanel on", "ControllerPanel on", "PlayerPanel off" }, fired);
+        Find("ControllerPanel").transform.parent.gameObject.SetActive(false);  // a change while their parent is hidden
+        Run("set RoleManager RoleManager.role CLIENT", "wait 0.5");
+        Assert.Equal((false, true), (Find("ControllerPanel").activeSelf, Find("PlayerPanel").activeSelf));
     }
 
     [Fact]
