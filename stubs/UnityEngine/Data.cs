@@ -12,8 +12,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine {
-    // Writes the fields Unity's serializer writes: public or [SerializeField], not [NonSerialized]; enums
-    // as numbers. Objects without a parameterless constructor are made without running one.
+    // Writes the fields Unity's serializer writes (Engine.Serialized: public or [SerializeField], of a type it
+    // serializes); enums as numbers. Objects without a parameterless constructor are made without running one.
     public static class JsonUtility {
         static readonly JsonSerializerSettings settings = new JsonSerializerSettings {
             ContractResolver = new FieldResolver(),
@@ -30,7 +30,7 @@ namespace UnityEngine {
                 var l = new List<MemberInfo>();
                 for (var x = t; x != null && x != typeof(object); x = x.BaseType)
                     foreach (var f in x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(f.FieldType) && !l.Any(m => m.Name == f.Name)) l.Add(f);
+                        if (Engine.Serialized(f) && !l.Any(m => m.Name == f.Name)) l.Add(f);
                 return l;
             }
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization) {
