@@ -86,7 +86,7 @@ public class AveragedPositioning : MonoBehaviour
         float weight;
         for (int i = 1; i < qArray.Length; i++)
         {
-            weight = 1.0f / (float)(i + 1);
+            weight = 1.0f / (i + 1);
             qAvg = Quaternion.Slerp(qAvg, qArray[i], weight);
         }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 public class CoroutineUtils {
-    public static string wtf;
+    public static string lastWait;
 
     /// <summary>
     /// Setting this ends the next waiting WaitForSecondsSkippable, which then resets it to false.
@@ -10,7 +10,7 @@ public class CoroutineUtils {
     public static bool skip = false;
     public static IEnumerator WaitForSecondsSkippable(float seconds) {
         float secs = seconds;
-        wtf = secs + " ; " + skip;
+        lastWait = secs + " ; " + skip;
         while(secs > 0f && !skip) {
             yield return new WaitForEndOfFrame();
             secs -= Time.deltaTime;

@@ -70,8 +70,7 @@ public class FingerManager : MonoBehaviour
     /// </summary>
     public static void SetMetricsRequired()
     {
-        bool metricsRequired    = true;
-        requireMetrics         |= metricsRequired;
+        requireMetrics          = true;
     }
 
     /// <summary>

@@ -107,8 +107,8 @@ public class ScanButton : MonoBehaviour, IEscapeRoomCore
 	private void enableScannerDelayed()
 	{
 		SFXManager.Play(this.onStart, 1);
-		SingletonBehaviour<EffectsManager>.Get().ShakeAllCustom(0.2f);
-		SingletonBehaviour<EffectsManager>.Get().VibrateTiny();
+		EffectsManager.Get().ShakeAllCustom(0.2f);
+		EffectsManager.Get().VibrateTiny();
 		this.onStartCapture.Invoke();
 	}
 
@@ -123,8 +123,8 @@ public class ScanButton : MonoBehaviour, IEscapeRoomCore
 		// stop.
 		this.CancelInvoke();
 		SFXManager.Play(this.onStop, 1);
-		SingletonBehaviour<EffectsManager>.Get().ShakeAllCustom(0.2f);
-		SingletonBehaviour<EffectsManager>.Get().VibrateTiny();
+		EffectsManager.Get().ShakeAllCustom(0.2f);
+		EffectsManager.Get().VibrateTiny();
 		this.onStopCapture.Invoke();
 		foreach (CameraDeviceBaseBehaviour CameraDeviceBehaviour in ARBuilder.Instance.CameraDeviceBehaviours)
 		{

@@ -29,7 +29,7 @@ public static class VectorExtension {
     /// right to up is 90, up to right is -90.
     /// </summary>
     public static float angle(this Vector2 from, Vector2 to) {
-        return Mathf.Atan2(from.x * to.y - from.y * to.x, from.x * to.x + from.y * to.y) * (float)(180 / System.Math.PI);
+        return Mathf.Atan2(from.x * to.y - from.y * to.x, from.x * to.x + from.y * to.y) * Mathf.Rad2Deg;
     }
 
     public static Vector3 castxy(this Vector2 v) {

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 13 (sounds), 14 (vibration), 15 (battery, camera, resolution, settings) and 17 (NFC).
+// Sounds, vibration, battery, camera, resolution, settings and NFC.
 public class DeviceJobsTests : AppTest
 {
     class Listener : ISFXListener

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 11 (edge swipe) and 12 (effects), on a controller whose player panel shows once the role is CLIENT.
+// The edge swipe and the effects, on a controller whose player panel shows once the role is CLIENT.
 public class EffectJobsTests : AppTest
 {
     [Fact]

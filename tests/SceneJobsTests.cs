@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 16 (received photos), 18 (AR positioning) and 19 (Dummy icon).
+// Received photos, AR positioning and the Dummy icon.
 public class SceneJobsTests : AppTest
 {
     // A 3x2 red PNG.
